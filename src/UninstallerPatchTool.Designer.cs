@@ -51,7 +51,7 @@ namespace RDA.UninstallerPatchTool
             // lblUninstallFinish
             // 
             this.lblUninstallFinish.Name = "lblUninstallFinish";
-            this.lblUninstallFinish.Text = "RDA has been removed from this computer.";
+            this.lblUninstallFinish.Text = "The RDA uninstaller has finished.";
             this.lblUninstallFinish.Visible = false;
             // 
             // lblPatchInfo

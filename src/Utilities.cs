@@ -116,7 +116,7 @@ namespace RDA.UninstallerPatchTool
         /// <summary>
         /// Starts the uninstaller found under the LRDAInstallDir environment variable, elevated and
         /// with no window, and blocks until it exits. It returns false when the variable is missing
-        /// or empty, or when the start fails.
+        /// or empty, when the start fails, or when the uninstaller exits with an error.
         /// </summary>
         public static Boolean LaunchUninstallerSilent()
         {
@@ -148,10 +148,8 @@ namespace RDA.UninstallerPatchTool
                     {
                         using (Process newProcess = Process.Start(startInfo))
                         {
-                            // This is set before the wait, so true means the process started, not
-                            // that it finished or succeeded. The exit code is never read.
-                            bIsUninstallerSuccessfullyCompleted = true;
                             newProcess.WaitForExit();
+                            bIsUninstallerSuccessfullyCompleted = newProcess.ExitCode == 0;
 
                         }
                     }
@@ -199,8 +197,8 @@ namespace RDA.UninstallerPatchTool
                     {
                         using (Process newProcess = Process.Start(startInfo))
                         {
-                            bIsUninstallerSuccessfullyCompleted = true;
                             newProcess.WaitForExit();
+                            bIsUninstallerSuccessfullyCompleted = newProcess.ExitCode == 0;
 
                         }
                     }
@@ -267,8 +265,8 @@ namespace RDA.UninstallerPatchTool
                                 // after the notice. If the notice throws, the dispose is skipped.
                                 UninstallerPatchTool toolForm = new UninstallerPatchTool();
 
-                                bIsUninstallerSuccessfullyCompleted = true;
                                 newProcess.WaitForExit();
+                                bIsUninstallerSuccessfullyCompleted = newProcess.ExitCode == 0;
 
                                 string message = toolForm.lblUninstallFinish.Text;
                                 string title = toolForm.lblStartUninstallTitle.Text;
@@ -338,8 +336,8 @@ namespace RDA.UninstallerPatchTool
                         {
                             using (Process newProcess = Process.Start(startInfo))
                             {
-                                bIsUninstallerSuccessfullyCompleted = true;
                                 newProcess.WaitForExit();
+                                bIsUninstallerSuccessfullyCompleted = newProcess.ExitCode == 0;
                             }
                         }
                         catch (Exception ex)
@@ -399,8 +397,8 @@ namespace RDA.UninstallerPatchTool
                         {
                             using (Process newProcess = Process.Start(startInfo))
                             {
-                                bIsUninstallerSuccessfullyCompleted = true;
                                 newProcess.WaitForExit();
+                                bIsUninstallerSuccessfullyCompleted = newProcess.ExitCode == 0;
 
                             }
                         }
