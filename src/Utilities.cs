@@ -46,7 +46,7 @@ namespace RDA.UninstallerPatchTool
             string sCurrentUserProfile = GetCurrentUserProfile();
             string sSubPath = string.Empty;
 
-            Boolean bIsUserFolderRedirected = true;
+            Boolean bIsUserFolderInPlace = true;
 
             // With a profile outside the system drive, sSubPath stays empty, and every path then
             // starts with it.
@@ -68,11 +68,11 @@ namespace RDA.UninstallerPatchTool
                 // that differs only in letter case does not match.
                 if (sFolderSubPath.StartsWith(sSubPath))                    
                 {
-                    bIsUserFolderRedirected = false;
+                    bIsUserFolderInPlace = false;
                 }
             }
 
-            return bIsUserFolderRedirected;
+            return bIsUserFolderInPlace;
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace RDA.UninstallerPatchTool
         {
 
             UserFolderRedirection userFolderRedirection = new UserFolderRedirection();
-            Boolean bAreUserFoldersRedirected = true;
+            Boolean bAreUserFoldersInPlace = true;
 
             if (!CheckIfUserFolderIsInPlace(userFolderRedirection.GetDesktopLocation())
                 && !CheckIfUserFolderIsInPlace(userFolderRedirection.GetDownloadsLocation())
@@ -94,10 +94,10 @@ namespace RDA.UninstallerPatchTool
                 && !CheckIfUserFolderIsInPlace(userFolderRedirection.GetVideosLocation()))
             {
 
-                bAreUserFoldersRedirected = false;
+                bAreUserFoldersInPlace = false;
             }
 
-            return bAreUserFoldersRedirected;
+            return bAreUserFoldersInPlace;
         }
 
 
