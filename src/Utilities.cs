@@ -125,7 +125,7 @@ namespace RDA.UninstallerPatchTool
             try
             {
                 string sRDAInstallDir = string.Empty;
-                sRDAInstallDir = Environment.GetEnvironmentVariable("LRDAInstallDir");
+                sRDAInstallDir = Environment.GetEnvironmentVariable(Constants.LRDAInstallDir);
 
                 if (sRDAInstallDir != null && sRDAInstallDir != string.Empty)
                 {
@@ -179,7 +179,7 @@ namespace RDA.UninstallerPatchTool
             try
             {
                 string sRDAInstallDir = string.Empty;
-                sRDAInstallDir = Environment.GetEnvironmentVariable("LRDAInstallDir");
+                sRDAInstallDir = Environment.GetEnvironmentVariable(Constants.LRDAInstallDir);
 
                 if (sRDAInstallDir != null && sRDAInstallDir != string.Empty)
                 {
